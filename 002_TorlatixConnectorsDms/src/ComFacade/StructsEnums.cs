@@ -24,11 +24,4 @@ namespace Torlatix.Connectors.Dms.ComFacade
 		BluePrism = 6,
 		UiPath = 7
 	}
-
-	[ComVisible(true)]
-	public enum NameConflictResolution
-	{
-		NewName,
-		NewVersion
-	}
 }

@@ -164,7 +164,7 @@ namespace Torlatix.Connectors.Dms.ComFacade
 		{
 			try
 			{
-				dataSet.AddContacts(_repository.GetContacts(type));
+				dataSet.AddContacts(_repository.GetContacts((ContactType)type));
 			}
 			catch (DmsConnectorException e)
 			{

@@ -110,7 +110,7 @@ namespace Torlatix.Connectors.Dms.Models
       _log.WriteInformation("File name with the settings was generated: " + fileName);
 
       // If the file doesn't exist, load the settings from the default settings file 
-      if (!File.Exists(fileName))
+      if (!System.IO.File.Exists(fileName))
       {
         fileName = Path.Combine(directory, Resources.DefaultConfigFileName);
 
@@ -131,7 +131,7 @@ namespace Torlatix.Connectors.Dms.Models
     public ConnectorSettings LoadFrom(string path)
     {
       // If a user entered the file name, trying to find the file by the specified name
-      if (File.Exists(path))
+      if (System.IO.File.Exists(path))
       {
         _log.WriteInformation("File '" + path + "' exists and will be used to load the connector settings.");
       }
@@ -143,7 +143,7 @@ namespace Torlatix.Connectors.Dms.Models
 
         path = Path.Combine(getDefaultSettingsFolder(), path);
 
-        if (!File.Exists(path))
+        if (!System.IO.File.Exists(path))
           throw new FileNotFoundException("Could not find the file '" + path + "'.", path);
 
         _log.WriteInformation("File '" + path + "' will be used to load the connector settings.");

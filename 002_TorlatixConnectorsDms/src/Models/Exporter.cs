@@ -39,7 +39,7 @@ namespace Torlatix.Connectors.Dms.Models
     /// Builds the creation job and destination folder from the document and hands both to the
     /// connector; connector exceptions propagate and the success message isn't logged.
     /// </summary>
-    public Infrastructure.FolderContent.Classes.File Export(
+    public File Export(
       IRepositoryConnector      connector, 
       IExportImageSavingOptions options = null)
     {

@@ -1,5 +1,4 @@
 using Torlatix.Connectors.Dms.ComFacade;
-using Torlatix.Connectors.Dms.Exceptions;
 using Torlatix.Connectors.Dms.Extensions;
 using Torlatix.Connectors.Dms.Models;
 using Torlatix.Infrastructure.Logging;
@@ -10,6 +9,9 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using MetadataTemplate = Torlatix.Connectors.Dms.Models.MetadataTemplate;
 using FieldValue = Torlatix.Connectors.Dms.Models.FieldValue;
+using IField = TORLATIX.FlexiCapture.IField;
+using Folder = Torlatix.Connectors.Dms.Models.Folder;
+using DocumentCreationPolicy = Torlatix.Connectors.Dms.Models.DocumentCreationPolicy;
 using System.IO;
 
 namespace Torlatix.Infrastructure.Converter
@@ -224,7 +226,7 @@ namespace Torlatix.Infrastructure.Converter
         {
             if (options.ShouldOverwrite)
             {
-                Log.WriteWarning("The '{0}' property will be ignored. Please use the '{1}' property", nameof(options.ShouldOverwrite), nameof(options.NameConflictResolution));
+                Log.WriteWarning("The '{0}' property will be ignored. Please use the '{1}' property", nameof(options.ShouldOverwrite), nameof(NameConflictResolution));
             }
         }
 

@@ -1,0 +1,9 @@
+namespace Torlatix.Infrastructure.Logging
+{
+	public enum MessageType
+	{
+		Error,
+		Warning,
+		Information
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Torlatix.Connectors.Dms.Models
+{
+	public class DateTimeFieldValue : FieldValue<DateTime?>
+	{
+	}
+}

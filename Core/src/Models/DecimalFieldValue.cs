@@ -1,0 +1,6 @@
+namespace Torlatix.Connectors.Dms.Models
+{
+	public class DecimalFieldValue : FieldValue<decimal>
+	{
+	}
+}

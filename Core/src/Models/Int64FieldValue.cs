@@ -1,0 +1,6 @@
+namespace Torlatix.Connectors.Dms.Models
+{
+	public class Int64FieldValue : FieldValue<long>
+	{
+	}
+}

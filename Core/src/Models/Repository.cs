@@ -1,0 +1,10 @@
+namespace Torlatix.Connectors.Dms.Models
+{
+	/// <summary>
+	/// A repository (vault, library) of the DMS server.
+	/// </summary>
+	public class Repository : Entity
+	{
+		public string Name { get; set; }
+	}
+}

@@ -1,0 +1,6 @@
+namespace Torlatix.Connectors.Dms.Models
+{
+	public class UInt16FieldValue : FieldValue<ushort>
+	{
+	}
+}
