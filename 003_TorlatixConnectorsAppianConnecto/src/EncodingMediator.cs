@@ -385,7 +385,7 @@ namespace Torlatix.Connectors.AppianConnector.Extensions
                     return new Int64FieldValue() { Name = originalName, Values = (field.ValuesAsObject as object[]).OfType<Int64>().ToList() };
                 else if ((field.ValuesAsObject as object[]).First().GetType() == typeof(decimal))
                     return new DecimalFieldValue() { Name = originalName, Values = (field.ValuesAsObject as object[]).OfType<decimal>().ToList() };
-                else if ((field.ValuesAsObject as object[]).First().GetType() == typeof(DateTime?))
+                else if ((field.ValuesAsObject as object[]).First().GetType() == typeof(DateTime))
                     return new DateTimeFieldValue() { Name = originalName, Values = (field.ValuesAsObject as object[]).OfType<DateTime?>().ToList() };
                 else if ((field.ValuesAsObject as object[]).First().GetType() == typeof(bool))
                     return new BooleanFieldValue() { Name = originalName, Values = (field.ValuesAsObject as object[]).OfType<bool>().ToList() };
