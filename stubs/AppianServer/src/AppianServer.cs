@@ -46,18 +46,19 @@ namespace AppianServer
 			_listener.Start();
 			new Thread(() =>
 			{
-				while (_listener.IsListening)
+				// GetContext fails once the listener is closed, and that ends the loop.
+				while (true)
 				{
+					HttpListenerContext context;
 					try
 					{
-						handle(_listener.GetContext());
+						context = _listener.GetContext();
 					}
-					catch (HttpListenerException)
+					catch (Exception)
 					{
+						return;
 					}
-					catch (ObjectDisposedException)
-					{
-					}
+					handle(context);
 				}
 			}) { IsBackground = true }.Start();
 		}
