@@ -805,7 +805,7 @@ namespace MFiles . Mfws
 
       try
       {
-        throw new MfwsException ( ( ( WebServiceError ) errorSerializer . ReadObject ( stream ) ) . Exception ) ;
+        throw new MfwsException ( ( ( WebServiceError ) errorSerializer . ReadObject ( ms ) ) . Exception ) ;
       }
       catch ( System . Runtime . Serialization . SerializationException ex )
       {
