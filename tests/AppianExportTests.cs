@@ -25,7 +25,7 @@ namespace Torlatix.Tests
 			_server = new AppianServer.Server(_port, "clerk", "secret", _store);
 			_server.Start();
 			_settings = Host.Settings("http://127.0.0.1:" + _port, "Finance",
-				@"Invoice\Number=InvoiceNumber", @"Invoice\Total=Total", @"Invoice\Date=InvoiceDate", @"Invoice\Paid=Paid",
+				@"Invoice\Number=InvoiceNumber", @"Invoice\Total=Total", @"Invoice\Date=InvoiceDate", @"Invoice\Paid=Paid", @"Invoice\Tags=Tags",
 				@"Invoice\Items\Qty=Lines\Qty", @"Invoice\Items\Name=Lines\Name", @"Invoice\Items\Due=Lines\Due",
 				@"Invoice\Vendor=Vendor");
 			_settings.DmsConnectionSettings.Credentials.Username = "clerk";
@@ -68,11 +68,12 @@ namespace Torlatix.Tests
 			Assert.Equal("http://127.0.0.1:" + _port + "/suite/doc/1", file.Url);
 
 			var record = JObject.Parse(System.IO.File.ReadAllText(Path.Combine(_store, "records", "Invoice", "folder-1.json")));
-			Assert.Equal(new[] { "FolderId", "InvoiceNumber", "Total", "InvoiceDate", "Paid", "Lines" }, record.Properties().Select(p => p.Name));
+			Assert.Equal(new[] { "FolderId", "InvoiceNumber", "Total", "InvoiceDate", "Paid", "Tags", "Lines" }, record.Properties().Select(p => p.Name));
 			Assert.Equal("INV-1", (string)record["InvoiceNumber"]);
 			Assert.Equal(12.5m, (decimal)record["Total"]);
 			Assert.Equal(Documents.Date.ToUniversalTime().ToString(CultureInfo.CreateSpecificCulture("en-US")), (string)record["InvoiceDate"]);
 			Assert.True((bool)record["Paid"]);
+			Assert.Equal(new[] { "Urgent", "Paper" }, record["Tags"].Select(t => (string)t));
 			// The table's rows, merged under one name per column, become a list of rows.
 			var lines = record["Lines"].ToArray();
 			Assert.Equal(new[] { 1m, 2m }, lines.Select(l => (decimal)l["Qty"]));

@@ -123,6 +123,7 @@ namespace Torlatix.Tests
 					Field(@"Invoice\Total", TExportFieldType.EFT_Numeric, 12.5m),
 					Field(@"Invoice\Date", TExportFieldType.EFT_DateTime, Date),
 					Field(@"Invoice\Paid", TExportFieldType.EFT_CheckMark, true),
+					Field(@"Invoice\Tags", TExportFieldType.EFT_MultichoiceFieldValue, "Urgent;Paper"),
 					Field(@"Invoice\Department", TExportFieldType.EFT_String, "Sales"),
 					Table(@"Invoice\Items", Row(@"Invoice\Items[0]", 1m, "Pen"), Row(@"Invoice\Items[1]", 2m, "Ink")))),
 				Pages = new Pages

@@ -383,7 +383,7 @@ namespace Torlatix.Infrastructure.Converter
                     {
                         var values = field.Value.ToString().Split(';').ToList();
 
-                        if (values.Count <= 1)
+                        if (values.Count > 1)
                         {
                             return new StringFieldValue
                             {
