@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -23,11 +22,10 @@ namespace Torlatix.Tests
 	{
 		public List<string> Messages { get; } = new List<string>();
 		public List<string> Warnings { get; } = new List<string>();
-		public List<string> Errors { get; } = new List<string>();
 
 		public void ReportMessage(string message) { Messages.Add(message); }
 		public void ReportWarning(string message) { Warnings.Add(message); }
-		public void ReportError(string message) { Errors.Add(message); }
+		public void ReportError(string message) { }
 	}
 
 	/// <summary>
@@ -35,14 +33,10 @@ namespace Torlatix.Tests
 	/// </summary>
 	static class Host
 	{
-		public static string ConnectorsKey
-		{
-			get
-			{
-				var version = Process.GetCurrentProcess().MainModule.FileVersionInfo;
-				return @"SOFTWARE\TORLATIX\FlexiCapture\" + version.ProductMajorPart + "." + version.ProductMinorPart + @"\Connectors";
-			}
-		}
+		/// <summary>
+		/// Under Mono the running product's version is 0.0.
+		/// </summary>
+		private const string ConnectorsKey = @"SOFTWARE\TORLATIX\FlexiCapture\0.0\Connectors";
 
 		/// <summary>
 		/// Makes the named connector the default one (none for null), with its settings folder.

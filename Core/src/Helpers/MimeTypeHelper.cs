@@ -21,7 +21,7 @@ namespace Torlatix.Infrastructure.Helpers
 		public static string GetFileExtension(string mimeType)
 		{
 			string extension;
-			return mimeType != null && _extensions.TryGetValue(mimeType.ToLowerInvariant(), out extension) ? extension : string.Empty;
+			return _extensions.TryGetValue(mimeType, out extension) ? extension : string.Empty;
 		}
 	}
 }

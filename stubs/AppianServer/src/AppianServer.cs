@@ -9,9 +9,8 @@ using Newtonsoft.Json.Linq;
 
 namespace AppianServer
 {
-	public class Server
+	public class Server : StandIns.Listener
 	{
-		private readonly HttpListener _listener = new HttpListener();
 		private readonly string _authorization;
 		private readonly string _folder;
 		private readonly string _prefix;
@@ -21,12 +20,11 @@ namespace AppianServer
 		/// Listens on http://127.0.0.1:port/suite/webapi/ for the user and password given, and
 		/// writes what it receives below the folder.
 		/// </summary>
-		public Server(int port, string user, string password, string folder)
+		public Server(int port, string user, string password, string folder) : base("http://127.0.0.1:" + port + "/suite/webapi/")
 		{
 			_prefix = "http://127.0.0.1:" + port + "/suite/";
 			_authorization = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + password));
 			_folder = folder;
-			_listener.Prefixes.Add(_prefix + "webapi/");
 		}
 
 		public static void Main(string[] args)
@@ -41,65 +39,27 @@ namespace AppianServer
 			Thread.Sleep(Timeout.Infinite);
 		}
 
-		public void Start()
+		protected override string Answer(HttpListenerRequest request, byte[] body, out int status)
 		{
-			_listener.Start();
-			new Thread(() =>
-			{
-				// GetContext fails once the listener is closed, and that ends the loop.
-				while (true)
-				{
-					HttpListenerContext context;
-					try
-					{
-						context = _listener.GetContext();
-					}
-					catch (Exception)
-					{
-						return;
-					}
-					handle(context);
-				}
-			}) { IsBackground = true }.Start();
-		}
-
-		public void Stop()
-		{
-			_listener.Close();
-		}
-
-		private void handle(HttpListenerContext context)
-		{
-			var request = context.Request;
-			var status = 200;
-			string answer = "";
+			status = 200;
 			try
 			{
 				var method = request.Url.AbsolutePath.Substring(request.Url.AbsolutePath.LastIndexOf('/') + 1);
-				string body;
-				using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
-					body = reader.ReadToEnd();
 				if (request.Headers["AUTHORIZATION"] != _authorization)
 					status = 401;
 				else if (method == "UploadDocument")
-					answer = upload(JObject.Parse(body));
+					return upload(JObject.Parse(Encoding.UTF8.GetString(body)));
 				else if (method == "CreateRecord" && request.QueryString["RecordTypeName"] != null)
-					createRecord(request.QueryString["RecordTypeName"], body);
+					createRecord(request.QueryString["RecordTypeName"], Encoding.UTF8.GetString(body));
 				else
 					status = 404;
 			}
 			catch (Exception e)
 			{
 				status = 400;
-				answer = e.Message;
+				return e.Message;
 			}
-			Console.WriteLine(request.HttpMethod + " " + request.Url.PathAndQuery + " -> " + status);
-			var bytes = Encoding.UTF8.GetBytes(answer);
-			context.Response.StatusCode = status;
-			context.Response.ContentType = "application/json; charset=UTF-8";
-			context.Response.ContentLength64 = bytes.Length;
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
+			return "";
 		}
 
 		/// <summary>

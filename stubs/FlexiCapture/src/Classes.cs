@@ -101,18 +101,15 @@ namespace TORLATIX.FlexiCapture
 
 	public class FieldsToRedact : IExportFieldsToRedact
 	{
-		public List<IField> Fields { get; } = new List<IField>();
-
 		public string PlainList { get; set; } = string.Empty;
 
 		public void Add(IField field)
 		{
-			Fields.Add(field);
+			PlainList = PlainList.Length == 0 ? field.FullName : PlainList + ";" + field.FullName;
 		}
 
 		public void Clean()
 		{
-			Fields.Clear();
 			PlainList = string.Empty;
 		}
 	}

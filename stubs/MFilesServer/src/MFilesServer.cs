@@ -2,7 +2,6 @@
 // from a JSON file, and serves the calls that the connector's client makes, no more.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -60,12 +59,11 @@ namespace MFilesServer
 		public int Status { get; }
 	}
 
-	public class Server
+	public class Server : StandIns.Listener
 	{
 		private const int ClassProperty = 100;
 		private const int SingleFileProperty = 22;
 
-		private readonly HttpListener _listener = new HttpListener();
 		private readonly JObject _vault;
 		private readonly HashSet<string> _tokens = new HashSet<string>();
 		private readonly Dictionary<int, byte[]> _uploads = new Dictionary<int, byte[]>();
@@ -73,12 +71,11 @@ namespace MFilesServer
 		/// <summary>
 		/// Listens on http://127.0.0.1:port/REST/ with the vault that the JSON file describes.
 		/// </summary>
-		public Server(int port, string vaultFile)
+		public Server(int port, string vaultFile) : base("http://127.0.0.1:" + port + "/REST/")
 		{
 			_vault = JObject.Parse(System.IO.File.ReadAllText(vaultFile));
 			var objects = (JArray)_vault["Objects"] ?? new JArray();
 			Objects = objects.Select((o, i) => new VaultObject { Type = (int)o["Type"], ID = i + 1, Version = 1, Properties = (JArray)o["Properties"] }).ToList();
-			_listener.Prefixes.Add("http://127.0.0.1:" + port + "/REST/");
 		}
 
 		public List<VaultObject> Objects { get; }
@@ -95,45 +92,11 @@ namespace MFilesServer
 			Thread.Sleep(Timeout.Infinite);
 		}
 
-		public void Start()
+		protected override string Answer(HttpListenerRequest request, byte[] body, out int status)
 		{
-			_listener.Start();
-			new Thread(() =>
-			{
-				// GetContext fails once the listener is closed, and that ends the loop.
-				while (true)
-				{
-					HttpListenerContext context;
-					try
-					{
-						context = _listener.GetContext();
-					}
-					catch (Exception)
-					{
-						return;
-					}
-					handle(context);
-				}
-			}) { IsBackground = true }.Start();
-		}
-
-		public void Stop()
-		{
-			_listener.Close();
-		}
-
-		private void handle(HttpListenerContext context)
-		{
-			var request = context.Request;
 			var method = request.QueryString["_method"] ?? request.HttpMethod;
 			var path = request.Url.AbsolutePath.Substring("/REST/".Length).TrimEnd('/');
-			byte[] body;
-			using (var stream = new MemoryStream())
-			{
-				request.InputStream.CopyTo(stream);
-				body = stream.ToArray();
-			}
-			int status = 200;
+			status = 200;
 			JToken answer;
 			try
 			{
@@ -146,13 +109,7 @@ namespace MFilesServer
 				status = e is ServiceException ? ((ServiceException)e).Status : 400;
 				answer = new JObject { ["Exception"] = new JObject { ["Message"] = e.Message, ["InnerException"] = null } };
 			}
-			Console.WriteLine(method + " " + request.Url.PathAndQuery + " -> " + status);
-			var bytes = Encoding.UTF8.GetBytes(answer.ToString(Newtonsoft.Json.Formatting.None));
-			context.Response.StatusCode = status;
-			context.Response.ContentType = "application/json; charset=utf-8";
-			context.Response.ContentLength64 = bytes.Length;
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
+			return answer.ToString(Newtonsoft.Json.Formatting.None);
 		}
 
 		private JToken route(string method, string[] path, System.Collections.Specialized.NameValueCollection query, byte[] body)

@@ -36,7 +36,6 @@ namespace MFiles.Mfws.Structs
 
     public enum MFDataType
     {
-        Uninitialized = 0,
         Text = 1,
         Integer = 2,
         Floating = 3,
@@ -47,9 +46,7 @@ namespace MFiles.Mfws.Structs
         Lookup = 9,
         MultiSelectLookup = 10,
         Integer64 = 11,
-        FILETIME = 12,
-        MultiLineText = 13,
-        ACL = 14
+        MultiLineText = 13
     }
 
     public enum MFFolderContentItemType

@@ -57,9 +57,6 @@ namespace MFiles.Mfws.Structs
         public string Name { get; set; }
 
         [DataMember]
-        public int ObjectType { get; set; }
-
-        [DataMember]
         public int NamePropertyDef { get; set; }
     }
 
@@ -111,9 +108,6 @@ namespace MFiles.Mfws.Structs
     {
         [DataMember]
         public int Item { get; set; }
-
-        [DataMember]
-        public string DisplayValue { get; set; }
     }
 
     /// <summary>

@@ -94,7 +94,7 @@ namespace Torlatix.FlexiCapture.MFiles.Connector
             ObjectVersion objectVersion;
             if (existing.Length > 0 && mfilesJob.CreationPolicy.NameConflictResolution == NameConflictResolution.NewVersion)
             {
-                objectVersion = createVersion(existing[0], mfilesJob, getPropertyValues(context, mfilesJob, name));
+                objectVersion = createVersion(existing[0], mfilesJob, getPropertyValues(context, mfilesJob, name), name);
             }
             else
             {
@@ -298,12 +298,11 @@ namespace Torlatix.FlexiCapture.MFiles.Connector
         /// Checks the object out, replaces its first file (or adds one), adds the other files, sets
         /// the properties and checks it in. On failure the check-out is undone.
         /// </summary>
-        private ObjectVersion createVersion(ObjectVersion existing, MFilesObjectCreationJob job, PropertyValue[] properties)
+        private ObjectVersion createVersion(ObjectVersion existing, MFilesObjectCreationJob job, PropertyValue[] properties, string name)
         {
             var objectVersion = _client.SetCheckOutStatus(existing, MFCheckOutStatus.CheckedOutToMe);
             try
             {
-                var name = System.IO.Path.GetFileNameWithoutExtension(job.Name);
                 var contents = job.Content.ToList();
                 for (var i = 0; i < contents.Count; i++)
                 {
@@ -317,7 +316,7 @@ namespace Torlatix.FlexiCapture.MFiles.Connector
             catch (Exception e)
             {
                 _client.UndoCheckOut(objectVersion);
-                throw new InvalidOperationException($"Failed to create a new version of the object '{existing.Title}'.", e);
+                throw new InvalidOperationException($"Failed to create a new version of the object '{name}'.", e);
             }
         }
     }
