@@ -72,14 +72,13 @@ namespace Torlatix.Tests
 			{
 				var fields = connector.GetFields(new MetadataTemplate { Id = "1" });
 
-				// The facade has no case for boolean fields: Paid is a null element with a warning.
-				Assert.Equal(new[] { "StringField Name or title", "StringField Invoice number", "DecimalField Total", "DateTimeField Invoice date", null, "ListField Department", "Int64Field Lines" },
-					fields.Select(f => f == null ? null : f.TypeName + " " + f.Name));
+				Assert.Equal(new[] { "StringField Name or title", "StringField Invoice number", "DecimalField Total", "DateTimeField Invoice date", "BooleanField Paid", "ListField Department", "Int64Field Lines" },
+					fields.Select(f => f.TypeName + " " + f.Name));
 				Assert.Equal(new[] { "Sales", "Admin" }, ((IListField)fields[5]).Items.Select(i => i.Name));
 				Assert.True(fields[1].IsRequired);
 				Assert.False(fields[2].IsRequired);
 				Assert.Contains("The property 'Received at' of the data type 'Time' is not supported.", _callback.Warnings);
-				Assert.Contains("Unsupported DMS field type: 'Torlatix.Connectors.Dms.Models.BooleanField'.", _callback.Warnings);
+				Assert.DoesNotContain(_callback.Warnings, w => w.StartsWith("Unsupported DMS field type"));
 			}
 		}
 

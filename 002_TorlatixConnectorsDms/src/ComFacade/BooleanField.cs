@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 namespace Torlatix.Connectors.Dms.ComFacade
 {
 	/// <summary>
-	/// COM view of a boolean field. GetFields never creates one.
+	/// COM view of a boolean field.
 	/// </summary>
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComVisible(true)]

@@ -91,15 +91,18 @@ namespace Torlatix.Connectors.Dms.ComFacade
 
 		/// <summary>
 		/// A field whose model type matches none of the cases is logged and left as a null element
-		/// in the returned array, so callers must skip nulls. BooleanField has no case here and
-		/// falls into the warning branch.
+		/// in the returned array, so callers must skip nulls.
 		/// </summary>
 		public IField[] GetFields(IMetadataTemplate metadataTemplate)
 		{
 			return Run(() => _repository.GetFields(MetadataTemplate.ToModel(metadataTemplate)).Select(f =>
 			{
 				IField field = null;
-				if (f is Models.DateTimeField)
+				if (f is Models.BooleanField)
+				{
+					field = new BooleanField((Models.BooleanField) f);
+				}
+				else if (f is Models.DateTimeField)
 				{
 					field = new DateTimeField((Models.DateTimeField) f);
 				}
