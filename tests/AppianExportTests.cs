@@ -84,6 +84,34 @@ namespace Torlatix.Tests
 		}
 
 		[Fact]
+		public void TableColumnsAreGatheredWhereverTheirPairsStandAndEmptyCellsKeepTheirRow()
+		{
+			var document = Documents.Invoice();
+			((Field)document.Field(@"Invoice\Date")).Value = DBNull.Value;
+			((Field)document.Field(@"Invoice\Items[0]\Due")).Value = DBNull.Value;
+			_settings.MappedFields.FieldPairs = Host.Settings(null, null,
+				@"Invoice\Items\Qty=Lines\Qty", @"Invoice\Date=Head\Date", @"Invoice\Items\Due=Lines\Due").MappedFields.FieldPairs;
+
+			export(document);
+
+			var record = JObject.Parse(System.IO.File.ReadAllText(Path.Combine(_store, "records", "Invoice", "folder-1.json")));
+			Assert.Equal(new[] { "FolderId", "Lines", "Head" }, record.Properties().Select(p => p.Name));
+			Assert.Equal(new[] { 1m, 2m }, record["Lines"].Select(l => (decimal)l["Qty"]));
+			Assert.Equal(new DateTime?[] { null, Documents.Date.AddDays(2).ToUniversalTime() }, record["Lines"].Select(l => (DateTime?)l["Due"]));
+			Assert.Equal(JTokenType.Null, Assert.Single(record["Head"])["Date"].Type);
+		}
+
+		[Fact]
+		public void AServerWithoutASchemeIsReachedOverHttpsOnly()
+		{
+			_settings.DmsConnectionSettings.Server = "127.0.0.1:" + _port;
+
+			Assert.Throws<Exception>(() => export(Documents.Invoice()));
+
+			Assert.False(Directory.Exists(Path.Combine(_store, "Finance")));
+		}
+
+		[Fact]
 		public void AWrongPasswordFailsTheExportWithTheCreateExceptionText()
 		{
 			_settings.DmsConnectionSettings.Credentials.Password = "wrong";

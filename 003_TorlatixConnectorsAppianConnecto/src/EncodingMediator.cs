@@ -280,19 +280,20 @@ namespace Torlatix.Connectors.AppianConnector.Extensions
         /// </summary>
         static public void Add(this IDictionary<string, object> dictionary, ICollection<FieldValue> fields)
         {
-            string tableName = null;
+            List<string> tableNames = new List<string>();
             foreach (FieldValue field in fields)
             {
-                // Only the most recent table prefix is remembered. This skip therefore passes over
-                // later columns of a table only when that table's fields come one after another.
-                if (tableName != null && field.Name.StartsWith(tableName))
+                // Every table prefix met so far is remembered, so later columns of a table are passed
+                // over even when other fields come between them.
+                if (tableNames.Any(name => field.Name.StartsWith(name)))
                     continue;
 
                 if (field.Name.Contains(Const.FieldSeparator))
                 {
                     // The name keeps its trailing separator ("Items\"). That way "Items2\X" is not
                     // taken as a column of "Items".
-                    tableName = getTableName(field.Name);
+                    string tableName = getTableName(field.Name);
+                    tableNames.Add(tableName);
                     dictionary.AddTable(tableName, getTable(getTableFields(tableName, fields)));
                     continue;
                 }
@@ -377,17 +378,17 @@ namespace Torlatix.Connectors.AppianConnector.Extensions
             string originalName = field.Name.Remove(0, tableName.Length);
             if (field.ValuesAsObject is object[])
             {
-                // The element type is chosen from the first element only. OfType then silently
-                // drops elements of any other type. An empty array makes First throw.
-                if ((field.ValuesAsObject as object[]).First().GetType() == typeof(ushort))
+                // The element type is chosen from the first element that is not null. OfType then
+                // silently drops elements of any other type; dates keep their empty cells.
+                if ((field.ValuesAsObject as object[]).FirstOrDefault(value => value != null)?.GetType() == typeof(ushort))
                     return new UInt16FieldValue() { Name = originalName, Values = (field.ValuesAsObject as object[]).OfType<ushort>().ToList() };
-                else if ((field.ValuesAsObject as object[]).First().GetType() == typeof(Int64))
+                else if ((field.ValuesAsObject as object[]).FirstOrDefault(value => value != null)?.GetType() == typeof(Int64))
                     return new Int64FieldValue() { Name = originalName, Values = (field.ValuesAsObject as object[]).OfType<Int64>().ToList() };
-                else if ((field.ValuesAsObject as object[]).First().GetType() == typeof(decimal))
+                else if ((field.ValuesAsObject as object[]).FirstOrDefault(value => value != null)?.GetType() == typeof(decimal))
                     return new DecimalFieldValue() { Name = originalName, Values = (field.ValuesAsObject as object[]).OfType<decimal>().ToList() };
-                else if ((field.ValuesAsObject as object[]).First().GetType() == typeof(DateTime))
-                    return new DateTimeFieldValue() { Name = originalName, Values = (field.ValuesAsObject as object[]).OfType<DateTime?>().ToList() };
-                else if ((field.ValuesAsObject as object[]).First().GetType() == typeof(bool))
+                else if ((field.ValuesAsObject as object[]).FirstOrDefault(value => value != null)?.GetType() == typeof(DateTime))
+                    return new DateTimeFieldValue() { Name = originalName, Values = (field.ValuesAsObject as object[]).Cast<DateTime?>().ToList() };
+                else if ((field.ValuesAsObject as object[]).FirstOrDefault(value => value != null)?.GetType() == typeof(bool))
                     return new BooleanFieldValue() { Name = originalName, Values = (field.ValuesAsObject as object[]).OfType<bool>().ToList() };
                 return new StringFieldValue() { Name = originalName, Values = (field.ValuesAsObject as object[]).OfType<string>().ToList() };
             }
@@ -401,7 +402,7 @@ namespace Torlatix.Connectors.AppianConnector.Extensions
                 return new DateTimeFieldValue() { Name = originalName, FirstValue = (DateTime?)field.ValuesAsObject };
             if (field.ValuesAsObject is bool)
                 return new BooleanFieldValue() { Name = originalName, FirstValue = (bool)field.ValuesAsObject };
-            return new StringFieldValue() { Name = originalName, FirstValue = field.ValuesAsObject.ToString() };
+            return new StringFieldValue() { Name = originalName, FirstValue = field.ValuesAsObject?.ToString() };
         }
         static private ICollection<FieldValue> getTableFields(string tableName, ICollection<FieldValue> fields)
         {

@@ -63,7 +63,7 @@ namespace Torlatix.Connectors.AppianConnector.Models
 		private HttpWebRequest createRequest(string methodName)
 		{
 			string serverUri = _settings.Server;
-			serverUri = serverUri.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || serverUri.StartsWith("https://", StringComparison.OrdinalIgnoreCase) ? serverUri : "http://" + serverUri;
+			serverUri = serverUri.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || serverUri.StartsWith("https://", StringComparison.OrdinalIgnoreCase) ? serverUri : "https://" + serverUri;
 
 			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(serverUri + Const.EndpointPrefix + methodName);
 			request.Method = Const.HttpMethod;
