@@ -709,8 +709,8 @@ namespace MFiles . Mfws
 
     /// <summary>
     /// Sends one request to the web service and maps the reply to the requested type. A null return
-    /// type means the body is ignored and null is returned; a Stream return type hands back the
-    /// open response stream, which the caller must dispose.
+    /// type means the body is ignored, the response is released and null is returned; a Stream
+    /// return type hands back the open response stream, which the caller must dispose.
     /// </summary>
     private async Task<object> PerformRequestAsync ( string method , string path , object content , Type returnType )
     {
@@ -775,7 +775,10 @@ namespace MFiles . Mfws
       }
 
       if ( returnType == null ) 
+      {
+        response . Dispose () ;
         return null ;
+      }
       else if ( returnType == typeof ( Stream ) )
         return response . GetResponseStream () ;
       else
