@@ -27,7 +27,7 @@ namespace Torlatix.Tests
 			_settings = Host.Settings("http://127.0.0.1:" + _port, "Finance",
 				@"Invoice\Number=InvoiceNumber", @"Invoice\Total=Total", @"Invoice\Date=InvoiceDate", @"Invoice\Paid=Paid", @"Invoice\Tags=Tags",
 				@"Invoice\Items\Qty=Lines\Qty", @"Invoice\Items\Name=Lines\Name", @"Invoice\Items\Due=Lines\Due",
-				@"Invoice\Vendor=Vendor");
+				@"Invoice\Vendor=Vendor", @"Invoice\Number=Reference");
 			_settings.DmsConnectionSettings.Credentials.Username = "clerk";
 			_settings.DmsConnectionSettings.Credentials.Password = "secret";
 			_settings.DmsDocumentDestination.FolderPath = "Payables/<Project>";
@@ -68,8 +68,9 @@ namespace Torlatix.Tests
 			Assert.Equal("http://127.0.0.1:" + _port + "/suite/doc/1", file.Url);
 
 			var record = JObject.Parse(System.IO.File.ReadAllText(Path.Combine(_store, "records", "Invoice", "folder-1.json")));
-			Assert.Equal(new[] { "FolderId", "InvoiceNumber", "Total", "InvoiceDate", "Paid", "Tags", "Lines" }, record.Properties().Select(p => p.Name));
+			Assert.Equal(new[] { "FolderId", "InvoiceNumber", "Total", "InvoiceDate", "Paid", "Tags", "Lines", "Reference" }, record.Properties().Select(p => p.Name));
 			Assert.Equal("INV-1", (string)record["InvoiceNumber"]);
+			Assert.Equal("INV-1", (string)record["Reference"]);
 			Assert.Equal(12.5m, (decimal)record["Total"]);
 			Assert.Equal(Documents.Date.ToUniversalTime().ToString(CultureInfo.CreateSpecificCulture("en-US")), (string)record["InvoiceDate"]);
 			Assert.True((bool)record["Paid"]);
@@ -144,6 +145,16 @@ namespace Torlatix.Tests
 		}
 
 		[Fact]
+		public void APerPageExportLeavesTheCallersOptionsAsTheyWere()
+		{
+			var options = new ImageSavingOptions { Format = "jpg", AddProperFileExt = true };
+
+			export(Documents.Invoice(), options);
+
+			Assert.True(options.AddProperFileExt);
+		}
+
+		[Fact]
 		public void NoImageIsSentWhenSavingDocumentImagesIsOff()
 		{
 			_settings.SaveDocumentImages = false;
@@ -155,16 +166,18 @@ namespace Torlatix.Tests
 		}
 
 		[Fact]
-		public void IndexAndRegistrationParameterTagsNameTheFile()
+		public void IndexRegistrationParameterAndImportSubPathTagsNameTheFile()
 		{
 			var document = Documents.Invoice();
+			((Page)document.Pages[0]).ImageSourceFileSubPath = "Inbox/scan.tif";
+			_settings.DmsDocumentDestination.FolderPath = "Payables/<ImportSubPath>";
 			document.IndexedItems["Vendor"] = "Acme";
 			document.Properties = new Properties { { "Channel", "Fax" } };
 			_settings.DmsDocumentDestination.FileName = "<Index:Vendor>_<RegParam:Channel>";
 
 			var file = export(document);
 
-			Assert.Equal("/Finance/Payables/Payables/Acme_Fax.tif", file.Path);
+			Assert.Equal("/Finance/Payables/Inbox/Acme_Fax.tif", file.Path);
 		}
 	}
 }

@@ -20,12 +20,13 @@ namespace Torlatix.Connectors.Dms.Extensions
       if (name == null)
         throw new ArgumentNullException("name");
 
-      if (key.OpenSubKey(name) == null)
+      var subKey = key.OpenSubKey(name);
+      if (subKey == null)
         throw new InvalidOperationException(
             "Failed to open registry subkey '" + name + "' of the key '" + key.Name + "'."
           );
 
-      return key.OpenSubKey(name);
+      return subKey;
     }
 
     /// <summary>

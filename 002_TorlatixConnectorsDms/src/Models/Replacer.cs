@@ -23,11 +23,12 @@ namespace Torlatix.Connectors.Dms.Models
     /// </summary>
     public Replacer(IDocument document)
     {
+      var sourceFile = document.Pages[0].ImageSourceFileSubPath;
       _mapping = new TagMapping() {
         {"<Project>",         document.Batch.Project.Name },
         {"<Batch>",           document.Batch.Name },
         {"<DocumentDefinition>", document.DefinitionName },
-        {"<ImportSubPath>",   Path.PathSeparator.ToString() },
+        {"<ImportSubPath>",   string.IsNullOrEmpty(sourceFile) ? sourceFile : Path.GetDirectoryName(sourceFile) },
         {"<SourceFile>",      document.Pages[0].ImageSourceFileSubPath },
         {"<Identifier>",      document.Id },
         {"<BatchType>",       document.Batch.BatchTypeName },

@@ -498,13 +498,14 @@ namespace Torlatix.Infrastructure.Converter
                 bool isContain = false;
                 foreach (var veldaniaField in veldaniaFields)
                 {
-                    // Every VELDANIA field with a matching name is renamed in place and added. The
-                    // output follows the order of the FieldPairs, not the document, and VELDANIA fields
-                    // with no pair are left out.
+                    // Every VELDANIA field with a matching name is added as a copy under the DMS
+                    // name, so one field can feed several pairs. The output follows the order of the
+                    // FieldPairs, not the document, and VELDANIA fields with no pair are left out.
                     if (veldaniaField.Name == pair.VeldaniaField)
                     {
-                        var temp = veldaniaField;
+                        var temp = (FieldValue)Activator.CreateInstance(veldaniaField.GetType());
                         temp.Name = pair.DmsField;
+                        temp.Add(veldaniaField);
                         DmsFields.Add(temp);
                         isContain = true;
                     }
@@ -557,17 +558,20 @@ namespace Torlatix.Infrastructure.Converter
             byte[] file = new byte[0];
             var path = System.IO.Path.GetTempPath() + System.IO.Path.GetRandomFileName();
             path = System.IO.Path.ChangeExtension(path, getExtension(options));
+            var addProperFileExt = options.AddProperFileExt;
             try
             {
                 // This changes the options object passed in, which is the caller's own one when
-                // getComOptions returned it unchanged. The path already carries the extension, so
-                // the engine must save to exactly this path for ReadAllBytes to find the file.
+                // getComOptions returned it unchanged, so its value is put back below. The path
+                // already carries the extension, so the engine must save to exactly this path for
+                // ReadAllBytes to find the file.
                 options.AddProperFileExt = false;
                 page.SaveAs(path, options);
                 file = System.IO.File.ReadAllBytes(path);
             }
             finally
             {
+                options.AddProperFileExt = addProperFileExt;
                 // Runs even when saving fails. File.Delete does not throw when the file was never
                 // created.
                 System.IO.File.Delete(path);
