@@ -16,8 +16,6 @@ using System.Globalization;
 
 namespace Torlatix.Connectors.AppianConnector
 {
-    // AppianConnector.Const
-
     using Properties;
 
     internal class Const
@@ -44,8 +42,6 @@ namespace Torlatix.Connectors.AppianConnector
 
     public sealed class RepoConnector : Dms.Abstractions.RepositoryConnector
     {
-        // AppianConnector.RepoConnector
-
         #region IDisposable Support
         private bool disposedValue;
         #endregion
@@ -127,8 +123,6 @@ namespace Torlatix.Connectors.AppianConnector
 
     public class ServConnector : Dms.Abstractions.ServerConnector
     {
-        // AppianConnector.ServConnector
-
         public override IEnumerable<Repository> GetRepositories()
         {
             throw new NotImplementedException();
@@ -138,8 +132,6 @@ namespace Torlatix.Connectors.AppianConnector
 
 namespace Torlatix.Connectors.AppianConnector.Properties
 {
-    // AppianConnector.Properties.Resources
-
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
@@ -194,8 +186,6 @@ namespace Torlatix.Connectors.AppianConnector.Properties
 
 namespace Torlatix.Connectors.AppianConnector.Models
 {
-    // AppianConnector.Models.FileContent
-
     public class FileContent
     {
         #region Properties
@@ -203,8 +193,6 @@ namespace Torlatix.Connectors.AppianConnector.Models
         public string Extension { get; set; }
         #endregion
     }
-
-    // AppianConnector.Models.DocumentCreatingQuery
 
     public class DocumentCreatingQuery
     {
@@ -216,8 +204,6 @@ namespace Torlatix.Connectors.AppianConnector.Models
         public string ParentFolder { get; set; }
         #endregion
     }
-
-    // AppianConnector.Models.DocumentInfo
 
     public class DocumentInfo
     {
@@ -243,8 +229,6 @@ namespace Torlatix.Connectors.AppianConnector.Models
 
 namespace Torlatix.Connectors.AppianConnector.Extensions
 {
-    // AppianConnector.Extensions.HttpWebRequestExtensions
-
     static public class HttpWebRequestExtensions
     {
         static public void AddJsonBody(this HttpWebRequest request, string json)
@@ -266,8 +250,6 @@ namespace Torlatix.Connectors.AppianConnector.Extensions
             }
         }
     }
-
-    // AppianConnector.Extensions.IDictionaryExtensions
 
     static public class IDictionaryExtensions
     {
@@ -419,8 +401,6 @@ namespace Torlatix.Connectors.AppianConnector.Extensions
 
 namespace Torlatix.Connectors.AppianConnector
 {
-    // AppianConnector.JsonConvert
-
     using Extensions;
 
     static internal class JsonConvert
