@@ -16,14 +16,14 @@ namespace MFiles . Mfws
   {
     public const string RestApiRootPath = "REST" ;
     /// <summary>
-    /// Timeout and PollInterval are not read anywhere in the code shown here.
+    /// Timeout and PollInterval are not read anywhere.
     /// </summary>
     public static readonly TimeSpan Timeout = TimeSpan . FromMinutes ( 5 ) ;
     public static readonly TimeSpan PollInterval = TimeSpan . FromSeconds ( 10 ) ;
-    public const string BiuldInClassPropName = "Class" ;
-    public const int BiuldInClassPropId = 100 ;
-    public const int BiuldInSingleFilePropId = 22 ;
-    public const int BiuldInDocumentObjectTypeId = 0 ;
+    public const string BuiltInClassPropName = "Class" ;
+    public const int BuiltInClassPropId = 100 ;
+    public const int BuiltInSingleFilePropId = 22 ;
+    public const int BuiltInDocumentObjectTypeId = 0 ;
   }
 
   internal class MfwsClient : MfwsClientBase
@@ -277,9 +277,9 @@ namespace MFiles . Mfws
     {
       try
       {
-        // Property 100, the class property, is always removed before posting, so a class can never
+        // The class property is always removed before posting, so a class can never
         // be changed through this call. An empty input array posts an empty list.
-        propertyValues = propertyValues.Where ( p => p . PropertyDef != 100 ) . ToArray () ;
+        propertyValues = propertyValues.Where ( p => p . PropertyDef != Constants . BuiltInClassPropId ) . ToArray () ;
         return await PostAsync<ExtendedObjectVersion> (
           string . Format (
             "/objects/{0}/{1}/latest/properties" ,
@@ -311,7 +311,7 @@ namespace MFiles . Mfws
         {
           var props = new [] {
             new PropertyValue () {
-              PropertyDef = Constants . BiuldInSingleFilePropId ,
+              PropertyDef = Constants . BuiltInSingleFilePropId ,
               TypedValue = new TypedValue()
               {
                 DataType = MFDataType.Boolean,
@@ -358,7 +358,7 @@ namespace MFiles . Mfws
       }
       finally
       {
-        DeketeSafely ( dir ) ;
+        DeleteSafely ( dir ) ;
       }
     }
 
@@ -384,7 +384,7 @@ namespace MFiles . Mfws
       File . WriteAllBytes ( path , content ) ;
     }
 
-    private bool DeketeSafely ( string dir )
+    private bool DeleteSafely ( string dir )
     {
       try
       {
@@ -411,7 +411,7 @@ namespace MFiles . Mfws
         return await GetAsync<Results<ObjectVersion>> (
           "/objects.aspx?" +
           string . Format ( "o={0}&" , objTypeId ) +
-          string . Format ( "p{0}={1}&" , Constants . BiuldInClassPropId , objClass . ID ) +
+          string . Format ( "p{0}={1}&" , Constants . BuiltInClassPropId , objClass . ID ) +
           string . Format ( "p{0}={1}" , objClass . NamePropertyDef , WebUtility . UrlEncode ( name ) ) ) ;
       }
       catch ( Exception e )
@@ -434,7 +434,7 @@ namespace MFiles . Mfws
         return await GetAsync<Results<ObjectVersion>> (
           "/objects.aspx?" +
           string . Format ( "o={0}&" , objectTypeId ) +
-          string . Format ( "p{0}={1}&" , Constants . BiuldInClassPropId , objClass . ID ) +
+          string . Format ( "p{0}={1}&" , Constants . BuiltInClassPropId , objClass . ID ) +
           string . Format ( "p{0}^={1}" , objClass . NamePropertyDef , WebUtility . UrlEncode ( prefix ) ) ) ;
       }
       catch ( Exception e )
@@ -721,7 +721,7 @@ namespace MFiles . Mfws
 
       string requestUri = Endpoint + path ;
 
-      // М-Files specific
+      // M-Files specific
       if ( method == "PUT" || method == "DELETE" )
       {
         if ( requestUri . Contains ( "?" ) )

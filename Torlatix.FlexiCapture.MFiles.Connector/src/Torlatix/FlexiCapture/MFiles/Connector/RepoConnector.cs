@@ -45,7 +45,7 @@ namespace Torlatix.FlexiCapture.MFiles.Connector
         {
             var classInfo = _client.GetClassInfo(int.Parse(template.Id));
             var fields = new List<Field>();
-            foreach (var def in _client.GetPropertyDefs(classInfo).Where(d => d.ID != Constants.BiuldInClassPropId))
+            foreach (var def in _client.GetPropertyDefs(classInfo).Where(d => d.ID != Constants.BuiltInClassPropId))
             {
                 var field = toField(def);
                 if (field == null)
@@ -127,7 +127,7 @@ namespace Torlatix.FlexiCapture.MFiles.Connector
                 foreach (var objectVersion in _client.SearchObjectsByPrefix(objType.ID, objClass, string.Empty).Items)
                 {
                     var fields = new List<FieldValue>();
-                    foreach (var value in _client.GetPropertyVals(objectVersion).Where(v => v.PropertyDef != Constants.BiuldInClassPropId))
+                    foreach (var value in _client.GetPropertyVals(objectVersion).Where(v => v.PropertyDef != Constants.BuiltInClassPropId))
                     {
                         if (!propertyDefs.ContainsKey(value.PropertyDef))
                         {
@@ -176,7 +176,7 @@ namespace Torlatix.FlexiCapture.MFiles.Connector
         /// </summary>
         private ClassContext getClassContext(MFilesObjectCreationJob job)
         {
-            var objType = job.IsRoot ? _client.GetObjectType(Constants.BiuldInDocumentObjectTypeId) : _client.GetObjectTypeByName(job.ObjectTypeName);
+            var objType = job.IsRoot ? _client.GetObjectType(Constants.BuiltInDocumentObjectTypeId) : _client.GetObjectTypeByName(job.ObjectTypeName);
             var objClass = _client.GetClasses(objType.ID).FirstOrDefault(c => c.Name.EqualsNoCase(job.Template.Name));
             if (objClass == null)
             {
@@ -211,9 +211,9 @@ namespace Torlatix.FlexiCapture.MFiles.Connector
             }
 
             return values.Concat(
-                new PropertyValue { PropertyDef = Constants.BiuldInClassPropId, TypedValue = new TypedValue { DataType = MFDataType.Lookup, Lookup = new Lookup { Item = context.ObjClass.ID } } },
+                new PropertyValue { PropertyDef = Constants.BuiltInClassPropId, TypedValue = new TypedValue { DataType = MFDataType.Lookup, Lookup = new Lookup { Item = context.ObjClass.ID } } },
                 new PropertyValue { PropertyDef = context.ObjClass.NamePropertyDef, TypedValue = new TypedValue { DataType = MFDataType.Text, Value = name } },
-                new PropertyValue { PropertyDef = Constants.BiuldInSingleFilePropId, TypedValue = new TypedValue { DataType = MFDataType.Boolean, Value = job.Content.Count == 1 } }
+                new PropertyValue { PropertyDef = Constants.BuiltInSingleFilePropId, TypedValue = new TypedValue { DataType = MFDataType.Boolean, Value = job.Content.Count == 1 } }
             ).ToArray();
         }
 
