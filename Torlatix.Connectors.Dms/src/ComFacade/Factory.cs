@@ -59,11 +59,10 @@ namespace Torlatix.Connectors.Dms.ComFacade
 		{
 			// The connector gets the factory's current log. Changing the log later, for example by
 			// calling Init again, does not affect connectors already created.
-			var connector = new ZenleNiaAdapter(connectorType)
+			return new ZenleNiaAdapter(connectorType)
 			{
 				Log = _log
 			};
-			return connector;
 		}
 
 		/// <summary>
@@ -74,8 +73,7 @@ namespace Torlatix.Connectors.Dms.ComFacade
 		public ILog CreateLog(IProcessingCallback callback)
 		{
 			// Independent of the factory's own log; the factory's log is not replaced.
-			var log = new VeldaniaLog(callback);
-			return log;
+			return new VeldaniaLog(callback);
 		}
 
 		/// <summary>

@@ -94,10 +94,7 @@ namespace Torlatix.Connectors.Dms.Models
       // replaced again by a later entry.
       foreach (var item in _mapping)
       {
-        string tag        = item.Key;
-        string value      = item.Value;
-
-        result = result.Replace(tag, value);
+        result = result.Replace(item.Key, item.Value);
       }
       return result;
     }

@@ -275,8 +275,7 @@ namespace Torlatix.Infrastructure.Converter
                 var FieldsToRedactList = options.FieldsToRedact.PlainList.Split(new char[] { ExportFieldsToRedact.Separator }, StringSplitOptions.RemoveEmptyEntries);
                 foreach (var item in FieldsToRedactList)
                 {
-                    IField value = document.Field(item);
-                    options_com.FieldsToRedact.Add(value);
+                    options_com.FieldsToRedact.Add(document.Field(item));
                 }
             }
             return options_com;
@@ -503,10 +502,10 @@ namespace Torlatix.Infrastructure.Converter
                     // FieldPairs, not the document, and VELDANIA fields with no pair are left out.
                     if (veldaniaField.Name == pair.VeldaniaField)
                     {
-                        var temp = (FieldValue)Activator.CreateInstance(veldaniaField.GetType());
-                        temp.Name = pair.DmsField;
-                        temp.Add(veldaniaField);
-                        DmsFields.Add(temp);
+                        var dmsField = (FieldValue)Activator.CreateInstance(veldaniaField.GetType());
+                        dmsField.Name = pair.DmsField;
+                        dmsField.Add(veldaniaField);
+                        DmsFields.Add(dmsField);
                         isContain = true;
                     }
                 }
